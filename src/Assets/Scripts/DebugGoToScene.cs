@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class DebugGoToScene : MonoBehaviour {
+
+    public string sceneName;
+
+}

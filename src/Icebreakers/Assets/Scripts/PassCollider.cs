@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class PassCollider : MonoBehaviour
+{
+
+    void OnTriggerCollider(Collision other)
+    {
+        print("Hello");
+        Debug.Log("Hit");
+        if (other.gameObject.tag != "Player")
+        {
+            Physics.IgnoreCollision(other.collider, GetComponent<Collider>(), true);
+        }
+    }
+}
