@@ -10,6 +10,7 @@ public partial class CharacterMove : NetworkBehaviour {
     public float jumpForce = 8f;
 
     private Transform platformOn;
+    private Vector3 offset;
 
     private bool interacting;
     private float diagonalModifier;

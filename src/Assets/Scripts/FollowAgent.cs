@@ -9,6 +9,7 @@ public partial class FollowAgent : MonoBehaviour {
     private NavMeshAgent agent;
     private GameObject close;
     private float maxSpeed;
+    private Vector3 destination;
 
     // Use this for initialization
     void Start () {

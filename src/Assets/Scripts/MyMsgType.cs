@@ -77,6 +77,8 @@ public class PickupMessage : MessageBase
 public partial class ThrowMessage : MessageBase
 {
     public NetworkInstanceId nID;
+    public Vector3 dir;
+    public Vector3 pos;
     public override void Serialize(NetworkWriter writer)
     {
         writer.Write(nID);

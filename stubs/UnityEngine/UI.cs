@@ -1,0 +1,23 @@
+// A stand-in for the Unity engine: the UI components that the game reads and writes.
+namespace UnityEngine.UI
+{
+    public class Text : MonoBehaviour
+    {
+        public string text = "";
+    }
+
+    public class Image : MonoBehaviour
+    {
+        public Color color = new Color(1, 1, 1, 1);
+    }
+
+    public class Slider : MonoBehaviour
+    {
+        public float value;
+    }
+
+    public class InputField : MonoBehaviour
+    {
+        public string text = "";
+    }
+}
