@@ -79,6 +79,7 @@ public class NetworkControl : NetworkManager
         if (PlayerPrefs.GetInt("isHost") == 1)
         {
             isHost = true;
+            setMaxPlayers(PlayerPrefs.GetInt("maxPlayers"));
         }
         else
         {
@@ -192,6 +193,10 @@ public class NetworkControl : NetworkManager
             GameObject host = GameObject.FindWithTag("Host");
             host.GetComponent<AdvanceText>().monologue = monologue;
             SpawnObject(gameObject);
+        }
+        else if (GameObject.FindWithTag("MGProperties") != null)
+        {
+            ClientScene.AddPlayer(conn, 0);
         }
     }
 
