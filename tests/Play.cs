@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -11,11 +12,15 @@ using Xunit;
 static class Play
 {
     public static int port = 47310;
+    public static List<string> heard = new List<string>();
 
     public static NetworkControl Host(string otherName, out NetworkClient other)
     {
         Engine.Reset();
+        heard.Clear();
         NetworkControl control = Program.Open(new string[] { "host", (++port).ToString(), "Ann" });
+        Until(() => control.numPlayers == 1);
+        Wait();
         other = Join(otherName);
         Until(() => control.numPlayers == 2);
         Wait();
@@ -25,6 +30,9 @@ static class Play
     public static NetworkClient Join(string name)
     {
         NetworkClient client = new NetworkClient();
+        client.RegisterHandler(MyMsgType.ChangeNameMessage, msg => heard.Add("name " + msg.ReadMessage<ChangeNameMessage>().newName));
+        client.RegisterHandler(MyMsgType.HostTextMessage, msg => heard.Add(msg.ReadMessage<HostTextMessage>().m));
+        client.RegisterHandler(MyMsgType.DropMessage, msg => heard.Add("drop"));
         client.Connect("127.0.0.1", port);
         client.Send(MyMsgType.PlayerInfo, new PlayerInfo { name = name });
         return client;

@@ -356,7 +356,7 @@ namespace UnityEngine.Networking
         {
             conn.isReady = true;
             NetworkConnection local = manager != null && manager.client != null ? manager.client.connection : null;
-            if (local != null && local.tcp.Client.LocalEndPoint.Equals(conn.tcp.Client.RemoteEndPoint))
+            if (local != null && ((IPEndPoint)local.tcp.Client.LocalEndPoint).Port == ((IPEndPoint)conn.tcp.Client.RemoteEndPoint).Port)
             {
                 player.GetComponent<NetworkIdentity>().isLocalPlayer = true;
                 return true;

@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Hosting, joining and names, through the menu's own HostGame and JoinGame on loopback ports
+public class NetworkTests
+{
+    [Fact]
+    public void HostingSavesTheSettingsAndGoesToTheLobby()
+    {
+        Engine.Reset();
+        NetworkControl control = Program.Open(new string[] { "host", (++Play.port).ToString(), "Ann" });
+
+        Assert.True(control.isNetworkActive);
+        Assert.Equal(1, PlayerPrefs.GetInt("isHost"));
+        Assert.Equal(2, PlayerPrefs.GetInt("maxPlayers"));
+        Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
+        Play.Until(() => control.numPlayers == 1);
+    }
+
+    [Fact]
+    public void JoiningReachesTheLobbyOrSaysItCouldNotConnect()
+    {
+        Engine.Reset();
+        NetworkServer.Listen("127.0.0.1", ++Play.port);
+        Program.Open(new string[] { "join", "127.0.0.1", Play.port.ToString(), "Bob" });
+        Play.Until(() => SceneManager.GetActiveScene().name == "Lobby");
+
+        Engine.Reset();
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            NetworkControl control = Program.Open(new string[] { "join", "127.0.0.1", (++Play.port).ToString(), "Bob" });
+            Play.Until(() => !control.isNetworkActive);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Contains("Could not connect!", output.ToString());
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void ATakenNameGetsAStarAndEveryNameStartsAtZero()
+    {
+        NetworkClient other;
+        NetworkControl control = Play.Host("Ann", out other);
+        Assert.Equal(new string[] { "name Ann*" }, Play.heard);
+
+        control.SetupHostMonologue(1);
+        Play.Until(() => Play.heard.Count == 2);
+        Assert.Contains("\nAnn with 0 points!\nAnn* with 0 points!\n", Play.heard[1]);
+    }
+}
