@@ -136,6 +136,16 @@ public class PlayTests
         Assert.False(pause.gameObject.activeInHierarchy);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
         Assert.False(Cursor.visible);
+
+        Input.SetAxis("Mouse X", 0);
+        view.GetComponent<CamLook>().setLookDir(Quaternion.Euler(0, 90, 0));
+        Engine.Frame();
+        Assert.Equal(90, body.rotation.eulerAngles.y, 2);
+        pause.QuitToMenu();
+        Assert.False(control.isNetworkActive);
+        Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+        pause.QuitToDesktop();
+        Assert.False(Engine.Frame());
     }
 
     [Fact]

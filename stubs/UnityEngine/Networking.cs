@@ -56,11 +56,6 @@ namespace UnityEngine.Networking
             writer.Write(value ?? "");
         }
 
-        public void Write(short value)
-        {
-            writer.Write(value);
-        }
-
         public void Write(NetworkInstanceId value)
         {
             writer.Write(value.Value);
@@ -93,11 +88,6 @@ namespace UnityEngine.Networking
             return reader.ReadString();
         }
 
-        public short ReadInt16()
-        {
-            return reader.ReadInt16();
-        }
-
         public NetworkInstanceId ReadNetworkId()
         {
             return new NetworkInstanceId(reader.ReadUInt32());
@@ -111,7 +101,6 @@ namespace UnityEngine.Networking
 
     public class NetworkMessage
     {
-        public short msgType;
         public NetworkConnection conn;
         public NetworkReader reader;
 
@@ -174,7 +163,7 @@ namespace UnityEngine.Networking
             NetworkMessageDelegate handler;
             if (!closed && handlers.TryGetValue(msgType, out handler))
             {
-                handler(new NetworkMessage { msgType = msgType, conn = this, reader = new NetworkReader(body) });
+                handler(new NetworkMessage { conn = this, reader = new NetworkReader(body) });
             }
         }
 
@@ -260,11 +249,6 @@ namespace UnityEngine.Networking
         static Dictionary<short, NetworkMessageDelegate> handlers = new Dictionary<short, NetworkMessageDelegate>();
         static TcpListener listener;
         static int lastConnectionId;
-
-        public static bool Listen(int serverPort)
-        {
-            return Listen("0.0.0.0", serverPort);
-        }
 
         public static bool Listen(string ipAddress, int serverPort)
         {
@@ -361,7 +345,7 @@ namespace UnityEngine.Networking
                 player.GetComponent<NetworkIdentity>().isLocalPlayer = true;
                 return true;
             }
-            return conn.Send(MsgType.Owner, new OwnerMessage { position = player.transform.position, rotation = player.transform.rotation.eulerAngles });
+            return conn.Send(MsgType.Owner, new EngineMessage { position = player.transform.position, rotation = player.transform.rotation.eulerAngles });
         }
     }
 
@@ -369,7 +353,7 @@ namespace UnityEngine.Networking
     {
         public static bool AddPlayer(NetworkConnection readyConn, short playerControllerId)
         {
-            return readyConn.Send(MsgType.AddPlayer, new AddPlayerMessage { playerControllerId = playerControllerId });
+            return readyConn.Send(MsgType.AddPlayer, new EngineMessage { text = playerControllerId.ToString() });
         }
     }
 
@@ -420,7 +404,7 @@ namespace UnityEngine.Networking
         {
             NetworkServer.Listen(networkAddress, networkPort);
             NetworkServer.manager = this;
-            NetworkServer.RegisterHandler(MsgType.AddPlayer, netMsg => OnServerAddPlayer(netMsg.conn, netMsg.ReadMessage<AddPlayerMessage>().playerControllerId));
+            NetworkServer.RegisterHandler(MsgType.AddPlayer, netMsg => OnServerAddPlayer(netMsg.conn, short.Parse(netMsg.ReadMessage<EngineMessage>().text)));
             return StartClient();
         }
 
@@ -453,7 +437,7 @@ namespace UnityEngine.Networking
             foreach (NetworkConnection conn in NetworkServer.connections)
             {
                 conn.isReady = false;
-                conn.Send(MsgType.Scene, new SceneMessage { name = newSceneName });
+                conn.Send(MsgType.Scene, new EngineMessage { text = newSceneName });
             }
             SceneManager.LoadScene(newSceneName);
             OnServerSceneChanged(newSceneName);
@@ -462,14 +446,14 @@ namespace UnityEngine.Networking
         // The host's own client shares the host's scene
         void OnSceneMessage(NetworkMessage netMsg)
         {
-            string sceneName = netMsg.ReadMessage<SceneMessage>().name;
+            string sceneName = netMsg.ReadMessage<EngineMessage>().text;
             if (NetworkServer.manager != this) SceneManager.LoadScene(sceneName);
             OnClientSceneChanged(netMsg.conn);
         }
 
         void OnOwnerMessage(NetworkMessage netMsg)
         {
-            OwnerMessage msg = netMsg.ReadMessage<OwnerMessage>();
+            EngineMessage msg = netMsg.ReadMessage<EngineMessage>();
             GameObject player = Instantiate(playerPrefab, msg.position, Quaternion.Euler(msg.rotation));
             player.GetComponent<NetworkIdentity>().isLocalPlayer = true;
         }
@@ -519,49 +503,23 @@ namespace UnityEngine.Networking
         }
     }
 
-    class SceneMessage : MessageBase
+    // The stand-in's own messages: a scene's name, a player's controller id, or where a player stands
+    class EngineMessage : MessageBase
     {
-        public string name;
-
-        public override void Serialize(NetworkWriter writer)
-        {
-            writer.Write(name);
-        }
-
-        public override void Deserialize(NetworkReader reader)
-        {
-            name = reader.ReadString();
-        }
-    }
-
-    class AddPlayerMessage : MessageBase
-    {
-        public short playerControllerId;
-
-        public override void Serialize(NetworkWriter writer)
-        {
-            writer.Write(playerControllerId);
-        }
-
-        public override void Deserialize(NetworkReader reader)
-        {
-            playerControllerId = reader.ReadInt16();
-        }
-    }
-
-    class OwnerMessage : MessageBase
-    {
+        public string text;
         public Vector3 position;
         public Vector3 rotation;
 
         public override void Serialize(NetworkWriter writer)
         {
+            writer.Write(text);
             writer.Write(position);
             writer.Write(rotation);
         }
 
         public override void Deserialize(NetworkReader reader)
         {
+            text = reader.ReadString();
             position = reader.ReadVector3();
             rotation = reader.ReadVector3();
         }

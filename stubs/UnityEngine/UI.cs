@@ -8,7 +8,7 @@ namespace UnityEngine.UI
 
     public class Image : MonoBehaviour
     {
-        public Color color = new Color(1, 1, 1, 1);
+        public Color color = new Color { r = 1, g = 1, b = 1, a = 1 };
     }
 
     public class Slider : MonoBehaviour
