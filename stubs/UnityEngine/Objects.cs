@@ -34,7 +34,7 @@ namespace UnityEngine
                     {
                         object value = field.GetValue(pair.Key);
                         object mapped;
-                        if (field.IsNotSerialized)
+                        if (field.IsDefined(typeof(NonSerializedAttribute), false))
                         {
                             continue;
                         }
