@@ -3,9 +3,10 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
-// Hosting, joining and names, through the menu's own HostGame and JoinGame on loopback ports
+// Hosting, joining, names and the full room, through the menu's own HostGame and JoinGame on loopback ports
 public class NetworkTests
 {
     [Fact]
@@ -56,5 +57,33 @@ public class NetworkTests
         control.SetupHostMonologue(1);
         Play.Until(() => Play.heard.Count == 2);
         Assert.Contains("\nAnn with 0 points!\nAnn* with 0 points!\n", Play.heard[1]);
+    }
+
+    [Fact]
+    public void DuringTheShowANewcomerIsDroppedOnceTheRoomIsFull()
+    {
+        Engine.Reset();
+        NetworkControl host = new GameObject().AddComponent<NetworkControl>();
+        HostGame menu = new GameObject().AddComponent<HostGame>();
+        menu.slider = new GameObject();
+        menu.slider.AddComponent<Slider>().value = 3;
+        menu.portField = new GameObject();
+        menu.portField.AddComponent<InputField>().text = (++Play.port).ToString();
+        menu.networkController = host;
+        Engine.Frame();
+        menu.saveSettings();
+        Play.Join("Bob");
+        Play.Join("Cy");
+        Play.Until(() => host.numPlayers == 3);
+        Assert.Equal(3, host.getMaxPlayers());
+
+        host.SwitchSceneTo("IBCARD");
+        Play.Join("Di");
+        Play.Wait();
+        Assert.Equal(3, host.numPlayers);
+
+        host.SwitchSceneTo("Lobby");
+        Play.Join("Di");
+        Play.Until(() => host.numPlayers == 4);
     }
 }

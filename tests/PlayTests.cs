@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 // NetworkControl as the program joins it: the host as Ann, and Bob's process played by the test
@@ -27,34 +26,6 @@ public class PlayTests
     static Collider Thing(string tag)
     {
         return new GameObject(tag) { tag = tag }.AddComponent<Collider>();
-    }
-
-    [Fact]
-    public void DuringTheShowANewcomerIsDroppedOnceTheRoomIsFull()
-    {
-        Engine.Reset();
-        NetworkControl host = new GameObject().AddComponent<NetworkControl>();
-        HostGame menu = new GameObject().AddComponent<HostGame>();
-        menu.slider = new GameObject();
-        menu.slider.AddComponent<Slider>().value = 3;
-        menu.portField = new GameObject();
-        menu.portField.AddComponent<InputField>().text = (++Play.port).ToString();
-        menu.networkController = host;
-        Engine.Frame();
-        menu.saveSettings();
-        Play.Join("Bob");
-        Play.Join("Cy");
-        Play.Until(() => host.numPlayers == 3);
-        Assert.Equal(3, host.getMaxPlayers());
-
-        host.SwitchSceneTo("IBCARD");
-        Play.Join("Di");
-        Play.Wait();
-        Assert.Equal(3, host.numPlayers);
-
-        host.SwitchSceneTo("Lobby");
-        Play.Join("Di");
-        Play.Until(() => host.numPlayers == 4);
     }
 
     [Fact]
