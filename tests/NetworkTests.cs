@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
@@ -10,7 +13,7 @@ using Xunit;
 public class NetworkTests
 {
     [Fact]
-    public void HostingSavesTheSettingsAndGoesToTheLobby()
+    public void HostingGoesToTheLobbyOrSaysItCouldNotStart()
     {
         Engine.Reset();
         NetworkControl control = Program.Open(new string[] { "host", (++Play.port).ToString(), "Ann" });
@@ -20,6 +23,15 @@ public class NetworkTests
         Assert.Equal(2, PlayerPrefs.GetInt("maxPlayers"));
         Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
         Play.Until(() => control.numPlayers == 1);
+
+        // On a port in use, hosting ends instead of waiting for ever
+        TcpListener taken = new TcpListener(IPAddress.Loopback, ++Play.port);
+        taken.Start();
+        Engine.Reset();
+        Task<NetworkControl> again = Task.Run(() => Program.Open(new string[] { "host", Play.port.ToString(), "Ann" }));
+        Assert.True(again.Wait(5000));
+        Assert.False(again.Result.isNetworkActive);
+        taken.Stop();
     }
 
     [Fact]

@@ -252,8 +252,17 @@ namespace UnityEngine.Networking
 
         public static bool Listen(string ipAddress, int serverPort)
         {
-            TcpListener l = new TcpListener(IPAddress.Parse(ipAddress), serverPort);
-            l.Start();
+            TcpListener l;
+            try
+            {
+                l = new TcpListener(IPAddress.Parse(ipAddress), serverPort);
+                l.Start();
+            }
+            catch (Exception e)
+            {
+                Debug.Log("Could not listen on port " + serverPort + ": " + e.Message);
+                return false;
+            }
             listener = l;
             new Thread(() =>
             {
@@ -402,7 +411,7 @@ namespace UnityEngine.Networking
 
         public NetworkClient StartHost()
         {
-            NetworkServer.Listen(networkAddress, networkPort);
+            if (!NetworkServer.Listen(networkAddress, networkPort)) return null;
             NetworkServer.manager = this;
             NetworkServer.RegisterHandler(MsgType.AddPlayer, netMsg => OnServerAddPlayer(netMsg.conn, short.Parse(netMsg.ReadMessage<EngineMessage>().text)));
             return StartClient();

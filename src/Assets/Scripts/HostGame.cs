@@ -23,9 +23,9 @@ public class HostGame : MonoBehaviour {
         networkController.autoCreatePlayer = false;
         networkController.StartHost();
 
-        while(!networkController.isNetworkActive)
+        if(!networkController.isNetworkActive)
         {
-            print("Starting server...");
+            print("Could not start server!");
         }
 
     }
