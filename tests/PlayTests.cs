@@ -211,7 +211,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void TotalResetClearsTheShowAndStopsHosting()
+    public void TotalResetClearsTheShowAndThePlayersForANewOne()
     {
         Play.Enter(control, "Icebreakers");
         bob.Send(MyMsgType.PlayerLose, new PlayerLose { name = "Bob" });
@@ -220,8 +220,16 @@ public class PlayTests
         Assert.Equal(1, scores["Ann"]);
 
         control.TotalReset();
-        Assert.Equal(0, scores["Ann"]);
+        Assert.Empty(scores);
         Assert.False(control.isNetworkActive);
         Assert.Equal(0, control.numPlayers);
+
+        // The same players come back for a new show under their own names
+        control.StartHost();
+        Play.Join("Bob");
+        Play.Until(() => control.numPlayers == 2);
+        Play.Wait();
+        control.SetupHostMonologue(0);
+        Play.Until(() => Play.heard.Exists(m => m.Contains("players are Ann, Bob, so")));
     }
 }

@@ -379,13 +379,14 @@ public class NetworkControl : NetworkManager
         spawnPointOn = 0;
         spawnPoints = new GameObject[] { gameObject, gameObject, gameObject, gameObject };
 
+        playerNames.Clear();
         lostPlayers.Clear();
         loseOrder.Clear();
         winOrder.Clear();
 
         foreach (string key in new List<string>(scores.Keys))
         {
-            scores[key] = 0;
+            scores.Remove(key);
         }
 
         cloudFallScore = 0;
