@@ -3,7 +3,7 @@ using UnityEngine;
 public class PassCollider : MonoBehaviour
 {
 
-    void OnTriggerCollider(Collision other)
+    void OnCollisionEnter(Collision other)
     {
         print("Hello");
         Debug.Log("Hit");
