@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 
-public partial class CharacterMove : NetworkBehaviour {
+public class CharacterMove : NetworkBehaviour {
 
     private bool canJump;
     public float walkSpeed = 8f;

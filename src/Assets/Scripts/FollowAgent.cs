@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Networking;
 
-public partial class FollowAgent : MonoBehaviour {
+public class FollowAgent : MonoBehaviour {
 
     public GameObject target;
 

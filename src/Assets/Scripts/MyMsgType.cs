@@ -74,7 +74,7 @@ public class PickupMessage : MessageBase
     }
 }
 
-public partial class ThrowMessage : MessageBase
+public class ThrowMessage : MessageBase
 {
     public NetworkInstanceId nID;
     public Vector3 dir;
