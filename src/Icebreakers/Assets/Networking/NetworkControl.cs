@@ -115,7 +115,7 @@ public class NetworkControl : NetworkManager
 
             Transform start = spawnPoints[spawnPointOn].transform;
             print(start.position);
-            var player = (GameObject)Instantiate(playerPrefab, start.position, start.rotation);
+            var player = Instantiate(playerPrefab, start.position, start.rotation);
             player.GetComponent<CharacterMove>().jumpEnabled = playersCanJump;
             player.GetComponent<CharacterMove>().sprintEnabled = playersCanSprint;
 
