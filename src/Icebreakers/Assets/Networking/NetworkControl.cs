@@ -384,10 +384,7 @@ public class NetworkControl : NetworkManager
         loseOrder.Clear();
         winOrder.Clear();
 
-        foreach (string key in new List<string>(scores.Keys))
-        {
-            scores.Remove(key);
-        }
+        scores.Clear();
 
         cloudFallScore = 0;
         cloudFallScoreCanIncrement = true;
