@@ -11,7 +11,7 @@ public class RandomRotator : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        limit = 00.10f;
+        limit = 0.10f;
         increment = 0.005f;
         timer = 0;
     }
@@ -82,9 +82,8 @@ public class RandomRotator : MonoBehaviour
 
     private void ToleranceLowerer()//increase the speed through time
     {
-        int i = 6000;
         timer++;
-        if (timer % i == 0)
+        if (timer % 6000 == 0)
         {
             random_tolerance -= 0.01f;
         }
