@@ -11,7 +11,8 @@ using Xunit;
 // process played by a client of the test's own
 static class Play
 {
-    public static int port = 47310;
+    // Below the ports the system hands to outgoing connections, so no client's own end holds one
+    public static int port = 27310;
     public static List<string> heard = new List<string>();
 
     public static NetworkControl Host(string otherName, out NetworkClient other)
